@@ -1,0 +1,6 @@
+public class InterrogationBlock
+{
+    public int NumberInterrogationBlock;
+    public int NumberCharges;
+    public int NumberFoundCharges;
+}
