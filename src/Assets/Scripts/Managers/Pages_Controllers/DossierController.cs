@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum SuspectSelectMode { Default, FindVariance, Interrogation }
+public enum SuspectSelectMode { Default, FindVariance, Interrogation, AskAboutSuspect }
 
 public class DossierController : MonoBehaviour, IPageController
 {
@@ -46,6 +46,8 @@ public class DossierController : MonoBehaviour, IPageController
         ui.OnBookmarkSelected += HandleBookmarkSelection;
         ui.OnTextButtonClicked += HandleTextRightClickSelection;
         ui.OnTestimonyInfoButtonClicked += HandleTestimonyInfoButtonClick;
+        ui.OnPopupSelectButtonClicked += HandlePopupSelectSuspectButtonClick;
+        ui.HideSelectBookmarkPopup();
     }
 
     private void CleanupUI()
@@ -53,6 +55,7 @@ public class DossierController : MonoBehaviour, IPageController
         ui.OnBookmarkSelected -= HandleBookmarkSelection;
         ui.OnTextButtonClicked -= HandleTextRightClickSelection;
         ui.OnTestimonyInfoButtonClicked -= HandleTestimonyInfoButtonClick;
+        ui.OnPopupSelectButtonClicked -= HandlePopupSelectSuspectButtonClick;
     }
 
     private void ResetSelection()
@@ -179,11 +182,33 @@ public class DossierController : MonoBehaviour, IPageController
             ui.SetDescription(info);
 
             SelectedEntry = entry;
+
+            TryShowPopupSelectSuspect(cellPos);
         }
         else
         {
             ui.ResetDescription();
         }
+    }
+
+    private void TryShowPopupSelectSuspect(int cellPos)
+    {
+        if (SelectMode != SuspectSelectMode.AskAboutSuspect)
+        {
+            ui.HideSelectBookmarkPopup();
+            return;
+        }
+
+        ui.ShowSelectButtonPopup(ui.GetBookmarkByIndex(cellPos));
+    }
+
+    private void HandlePopupSelectSuspectButtonClick()
+    {
+        if (SelectMode != SuspectSelectMode.AskAboutSuspect)
+            return;
+
+        GameScene.Instance.InventoryController.HideInventoryUI();
+        GameScene.Instance.DialogueController.AskAbout(SelectedEntry.Key);
     }
 
     private void HandleTextRightClickSelection(TextButton textButton)

@@ -46,10 +46,14 @@ public class DossierUI : MonoBehaviour, IPageUI
     [SerializeField] private List<TestimonyUI> suspectTestimonies;
     [SerializeField] private PopupTestimonyInfoUI popupTestimonyInfoUI;
 
+    [Header("Popup Select Suspect")]
+    [SerializeField] private PopupSelectEntryUI popupSelectButtonUI;
+
     //delegates
     public System.Action<int> OnBookmarkSelected; 
     public System.Action<TextButton> OnTextButtonClicked;
     public System.Action<int> OnTestimonyInfoButtonClicked;
+    public System.Action OnPopupSelectButtonClicked;
     
     private DossierController DossierController => GameScene.Instance.DossierController;
     private VarianceController VarianceController => GameScene.Instance.VarianceController;
@@ -61,6 +65,7 @@ public class DossierUI : MonoBehaviour, IPageUI
     private void OnEnable()
     {
         VarianceController.HidePopupFindVariance();
+        popupSelectButtonUI.OnClicked += HandleSelectButtonClick;
         foreach (BookmarkUI bookmark in bookmarks)
         {
             bookmark.OnClicked += HandleBookmarkSelection;
@@ -91,6 +96,8 @@ public class DossierUI : MonoBehaviour, IPageUI
     private void OnDisable()
     {
         VarianceController.HidePopupFindVariance();
+        popupSelectButtonUI.OnClicked -= HandleSelectButtonClick;
+        HideSelectBookmarkPopup();
         foreach (BookmarkUI bookmark in bookmarks)
         {
             bookmark.OnClicked -= HandleBookmarkSelection;
@@ -360,6 +367,22 @@ public class DossierUI : MonoBehaviour, IPageUI
     {
         popupTestimonyInfoUI.TextButton.OnRightMouseBtnClicked -= HandleTextRightClickSelection;
         popupTestimonyInfoUI.Hide();
+    }
+
+    public void ShowSelectButtonPopup(BookmarkUI selectedBookmark)
+    {
+        popupSelectButtonUI.Show(selectedBookmark.GetComponent<RectTransform>());
+    }
+
+    public void HideSelectBookmarkPopup()
+    {
+        DossierController.SelectMode = SuspectSelectMode.Default;
+        popupSelectButtonUI.Hide();
+    }
+
+    private void HandleSelectButtonClick()
+    {
+        OnPopupSelectButtonClicked?.Invoke();
     }
 
     public void HideInterrogationGameObjects()

@@ -1,0 +1,1 @@
+public enum PageName { Clues, Dossier }
