@@ -1,4 +1,5 @@
-// Stand-in for DOTween (DG.Tweening): scale, anchored-position and fade tweens over the simulated time.
+// Stand-in for DOTween (DG.Tweening): scale, anchored-position and fade tweens over the simulated time
+// (the ease is kept but not applied: values move linearly).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -7,7 +8,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad, InBack, OutBack, OutBounce }
+    public enum Ease { Linear, InBack, OutBack, OutQuad, OutBounce }
 
     public class Tween
     {
@@ -18,7 +19,7 @@ namespace DG.Tweening
         Action<float> apply;
         float elapsed;
         bool alive = true;
-        internal Ease ease = Ease.OutQuad;
+        internal Ease ease;
         internal TweenCallback onComplete;
 
         internal Tween(UnityEngine.Object target, float duration, Func<Action<float>> begin)
@@ -54,7 +55,7 @@ namespace DG.Tweening
                 t.apply ??= t.begin();
                 t.elapsed += deltaTime;
                 if (t.elapsed >= t.duration - 1e-5f) t.Finish();
-                else t.apply(Eval(t.ease, t.elapsed / t.duration));
+                else t.apply(t.elapsed / t.duration);
             }
         }
 
@@ -62,25 +63,6 @@ namespace DG.Tweening
         {
             foreach (var t in running) t.alive = false;
             running.Clear();
-        }
-
-        static float Eval(Ease ease, float k)
-        {
-            const float s = 1.70158f;
-            switch (ease)
-            {
-                case Ease.Linear: return k;
-                case Ease.InQuad: return k * k;
-                case Ease.InOutQuad: return k < 0.5f ? 2f * k * k : 1f - 2f * (1f - k) * (1f - k);
-                case Ease.InBack: return k * k * ((s + 1f) * k - s);
-                case Ease.OutBack: k -= 1f; return k * k * ((s + 1f) * k + s) + 1f;
-                case Ease.OutBounce:
-                    if (k < 1f / 2.75f) return 7.5625f * k * k;
-                    if (k < 2f / 2.75f) { k -= 1.5f / 2.75f; return 7.5625f * k * k + 0.75f; }
-                    if (k < 2.5f / 2.75f) { k -= 2.25f / 2.75f; return 7.5625f * k * k + 0.9375f; }
-                    k -= 2.625f / 2.75f; return 7.5625f * k * k + 0.984375f;
-                default: return k * (2f - k);
-            }
         }
     }
 
