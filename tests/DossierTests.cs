@@ -23,10 +23,6 @@ public class DossierTests : GameTest
     [Fact]
     public void TheRightClueMarksTheFieldAndEnoughVariancesOpenTheInterrogation()
     {
-        TalkToAlice();
-        PickUpNapkin();
-        TalkToBob();
-        Do("click DialogueCloseButton");
         OpenBobsDossier();
 
         var screen = FindVariance("LikePizza", "Napkin");
@@ -48,10 +44,6 @@ public class DossierTests : GameTest
     [Fact]
     public void AWrongClueOrTheSameVarianceTwiceChangesNothing()
     {
-        TalkToAlice();
-        PickUpNapkin();
-        TalkToBob();
-        Do("click DialogueCloseButton");
         OpenBobsDossier();
         var bob = Suspect("Bob");
 
@@ -73,10 +65,6 @@ public class DossierTests : GameTest
     [Fact]
     public void AFieldStatusMayNotFall()
     {
-        TalkToAlice();
-        PickUpNapkin();
-        TalkToBob();
-        Do("click DialogueCloseButton");
         OpenBobsDossier();
         FindVariance("LikePizza", "Napkin");
         Do("click InventoryCloseButton");

@@ -57,15 +57,18 @@ public abstract class GameTest
         return Do("click SelectEntryPopup");
     }
 
-    protected static void OpenBobsDossier() => Do("key InventoryToggle", "click NextPageArrow", "click Bookmark1");
-
-    // Alice, the napkin and Bob talked through, then the two variances that open Bob's interrogation.
-    protected static void OpenBobsInterrogation()
+    // Alice, the napkin and Bob talked through, then Bob's page of the dossier.
+    protected static void OpenBobsDossier()
     {
         TalkToAlice();
         PickUpNapkin();
         TalkToBob();
-        Do("click DialogueCloseButton");
+        Do("click DialogueCloseButton", "key InventoryToggle", "click NextPageArrow", "click Bookmark1");
+    }
+
+    // The two variances that open Bob's interrogation.
+    protected static void OpenBobsInterrogation()
+    {
         OpenBobsDossier();
         FindVariance("LikePizza", "Napkin");
         FindVariance("TestimonyText", "Receipt", "TestimonyButton0");
