@@ -5,6 +5,7 @@ using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class SceneBuilder
@@ -76,6 +77,7 @@ public static class SceneBuilder
         var character = Set(go.AddComponent<Character>(), "key", key, "spriteRenderer", go.GetComponent<SpriteRenderer>(),
             "defaultSprite", defaultSprite, "highlightSprite", Art(key + "_highlight"));
         OnClick(go, character.SpeakTo);
+        Set(go.AddComponent<PointerTrigger>(), "onEnter", (UnityAction)character.OnPointerEnter, "onExit", (UnityAction)character.OnPointerExit);
     }
 
     private static DialogueUI BuildDialogueUI(GameObject canvas)
@@ -309,4 +311,14 @@ public static class SceneBuilder
         }
         return target;
     }
+}
+
+// The scene's pointer trigger on a character, as Unity's EventTrigger: pointer enter and exit call the methods it names.
+public class PointerTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
+{
+    public UnityAction onEnter;
+    public UnityAction onExit;
+
+    public void OnPointerEnter(PointerEventData eventData) => onEnter();
+    public void OnPointerExit(PointerEventData eventData) => onExit();
 }

@@ -7,6 +7,9 @@ public class DialogueTests : GameTest
     [Fact]
     public void TalkingToAliceAddsHerToTheDossierAndHerAnswersLeadToBlocksThatGiveCluesAndEndTheSpeech()
     {
+        Assert.Contains("Alice [Alice_highlight]", Do("hover Alice"));
+        Assert.Contains("Alice [Alice_default]", Do("hover Bob"));
+
         var screen = Do("click Alice");
         Assert.Contains("CharacterName \"Дэн\"", screen);
         Assert.Equal("Алиса", Suspect("Alice").Name.Text);
