@@ -30,6 +30,8 @@ public static class Host
         GameObject target = words.Length > 1 ? Find(words[1]) : null;
         if (words.Length > 1 && target == null && words[0] != "key")
             return $"No active object named {words[1]}";
+        if (target == null && (words[0] == "click" || words[0] == "rightclick" || words[0] == "hover"))
+            return $"Usage: {words[0]} NAME";
 
         switch (words[0])
         {
@@ -108,12 +110,11 @@ public static class Host
     {
         for (var t = target.transform; t != null; t = t.parent)
         {
-            var handlers = t.gameObject.GetComponents<T>();
+            var handlers = t.gameObject.GetComponents<T>().Where(h => !(h is Behaviour behaviour) || behaviour.enabled).ToArray();
             if (handlers.Length == 0)
                 continue;
             foreach (var handler in handlers)
-                if (!(handler is Behaviour behaviour) || behaviour.enabled)
-                    call(handler);
+                call(handler);
             return;
         }
     }

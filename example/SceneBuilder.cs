@@ -31,7 +31,7 @@ public static class SceneBuilder
         AddCharacter(world, "Alice");
         var napkin = Obj("Napkin", world);
         napkin.AddComponent<SpriteRenderer>().sprite = Art("napkin");
-        napkin.AddComponent<Collider2D>();
+        napkin.AddComponent<BoxCollider2D>();
         var item = Set(napkin.AddComponent<Item>(), "Key", "Napkin");
         OnClick(napkin, item.TryAddToInventory);
 
@@ -95,7 +95,7 @@ public static class SceneBuilder
         for (int i = 0; i < 4; i++)
         {
             var answer = Obj("Answer" + i, i < 2 ? top : lower);
-            buttonsTMP.Add(answer.AddComponent<TextMeshProUGUI>());
+            buttonsTMP.Add(Text("AnswerText" + i, answer, ""));
             buttons.Add(Set(answer.AddComponent<AnswerButton>(), "buttonNumber", i, "image", Image(answer, "answer"),
                 "defaultSprite", Art("answer"), "highlightSprite", Art("answer_highlight")));
         }
@@ -178,7 +178,7 @@ public static class SceneBuilder
             Image(blackout, "blackout");
             bookmarks.Add(Set(bookmark.AddComponent<BookmarkUI>(), "image", Image(bookmark, "bookmark"),
                 "selectedSprite", Art("bookmark_selected"), "unSelectedSprite", Art("bookmark"),
-                "blackoutImage", blackout, "tmp", bookmark.AddComponent<TextMeshProUGUI>()));
+                "blackoutImage", blackout, "tmp", Text("BookmarkText" + i, bookmark, "")));
         }
 
         var testimonies = new List<TestimonyUI>();

@@ -178,7 +178,8 @@ namespace UnityEngine
     }
 
     public class SpriteRenderer : Component { public Sprite sprite; }
-    public class Collider2D : Behaviour { }
+    public abstract class Collider2D : Behaviour { }
+    public class BoxCollider2D : Collider2D { }
     public class Canvas : Behaviour { }
     public class CanvasGroup : Behaviour { public float alpha = 1f; }
     public class Animator : Behaviour { }

@@ -1,4 +1,4 @@
-// Stand-in for Unity: the value types Vector2, Vector3, Quaternion and Color.
+// Stand-in for Unity: the value types Vector2, Vector3, Quaternion (Euler and back) and Color.
 using System;
 using System.Globalization;
 
@@ -35,6 +35,12 @@ namespace UnityEngine
         public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
 
         public static Quaternion Euler(float x, float y, float z) => Mul(Mul(Axis(0f, 1f, 0f, y), Axis(1f, 0f, 0f, x)), Axis(0f, 0f, 1f, z));
+
+        // The angles in degrees that Euler takes back to this rotation (z first, then x, then y).
+        public Vector3 eulerAngles => new Vector3(
+            MathF.Asin(Math.Clamp(2f * (w * x - y * z), -1f, 1f)) * 180f / MathF.PI,
+            MathF.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y)) * 180f / MathF.PI,
+            MathF.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z)) * 180f / MathF.PI);
 
         static Quaternion Axis(float ax, float ay, float az, float degrees)
         {

@@ -7,6 +7,7 @@ public class DialogueTests : GameTest
     [Fact]
     public void TalkingToAliceAddsHerToTheDossierAndHerAnswersLeadToBlocksThatGiveCluesAndEndTheSpeech()
     {
+        Assert.Equal("Usage: click NAME", Host.Run("click"));
         Assert.Contains("Alice [Alice_highlight]", Do("hover Alice"));
         Assert.Contains("Alice [Alice_default]", Do("hover Bob"));
 
@@ -15,7 +16,7 @@ public class DialogueTests : GameTest
         Assert.Equal("Алиса", Suspect("Alice").Name.Text);
 
         screen = Do("click DialogueArea", "click DialogueArea");
-        Assert.Contains("Answer0 \"Что вы видели вчера вечером?\"", screen);
+        Assert.Contains("AnswerText0 \"Что вы видели вчера вечером?\"", screen);
 
         screen = Do("click Answer0");
         Assert.Contains("DialogueLine \"Около девяти я видела Боба у магазина напротив. Вот фото. \"", screen);

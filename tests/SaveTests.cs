@@ -14,7 +14,7 @@ public class SaveTests : GameTest
         Assert.Equal(FieldStatus.FromDialogue, Suspect("Alice").Testimonies[0].Status);
         Assert.Equal(3, State.CharacterDialogueBlockNumber["Alice"]);
         Assert.Contains("DialogueLine \"Что-то ещё? \"", Do("click Alice"));
-        Assert.Contains("Bookmark0 \"Алиса\"", Do("click DialogueCloseButton", "key InventoryToggle", "click NextPageArrow"));
+        Assert.Contains("BookmarkText0 \"Алиса\"", Do("click DialogueCloseButton", "key InventoryToggle", "click NextPageArrow"));
 
         Do("reset");
         Host.Start();

@@ -181,7 +181,8 @@ public class DialogueController : MonoBehaviour
         }
         var answer = currentDialogueBlock.Answers[selectedButtonIndex];
         characterDialogueBlockNumber[currentCharacter.Key] = answer.NextDialogueKey;
-        ShowNextDialogue(currentCharacter);
+        if (!ShowNextDialogue(currentCharacter))
+            EndSpeech();
     }
 
     public DialogueBlock GetDialogueBlockInfoByKey(string dialogueKey)
@@ -307,7 +308,8 @@ public class DialogueController : MonoBehaviour
 
         var characterDialogueBlockKey = CreateDialogueBlockKey(CurrentCharacter.Key, blockNumber);
 
-        ShowDialogue(characterDialogueBlockKey);
+        if (!ShowDialogue(characterDialogueBlockKey))
+            EndSpeech();
     }
 
     

@@ -46,14 +46,14 @@ public class DialogueUI : MonoBehaviour
     private void OnEnable()
     {
         closeButton.OnClick += OnClosingButtonClick;
-        interrogationButton.OnClick += OnInterrogationButtonClicked;
+        interrogationButton.OnClick += OnInterrogationButtonClick;
         foreach (var button in buttons)
             button.OnClick += OnAnswerButtonClick;
     }
     private void OnDisable()
     {
         closeButton.OnClick -= OnClosingButtonClick;
-        interrogationButton.OnClick -= OnInterrogationButtonClicked;
+        interrogationButton.OnClick -= OnInterrogationButtonClick;
         foreach (var button in buttons)
             button.OnClick -= OnAnswerButtonClick;
     }

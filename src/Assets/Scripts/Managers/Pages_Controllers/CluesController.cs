@@ -299,11 +299,11 @@ public class CluesController : MonoBehaviour, IPageController
             var parts = line.Split(';');
             var fullFieldKey = parts[0];
 
-            if (fullFieldKey.Contains($"{key}_title_rus"))
+            if (fullFieldKey.Trim() == $"{key}_title_rus")
             {
                 clueInfo.Title = parts[1];
             }
-            if (fullFieldKey.Contains($"{key}_description_rus"))
+            if (fullFieldKey.Trim() == $"{key}_description_rus")
             {
                 clueInfo.Description = parts[1];
             }

@@ -33,7 +33,7 @@ public class PopupTestimonyInfoUI : MonoBehaviour
 
         mainContainer.SetParent(entryRect, false);
         mainContainer.anchoredPosition = Vector2.zero + offset;
-        mainContainer.rotation = Quaternion.Euler(mainContainer.rotation.x, mainContainer.rotation.y, 0);
+        mainContainer.rotation = Quaternion.Euler(mainContainer.rotation.eulerAngles.x, mainContainer.rotation.eulerAngles.y, 0);
         
         if (!setNewParent)
         {
