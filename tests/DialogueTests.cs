@@ -60,14 +60,14 @@ public class DialogueTests : GameTest
         var hub = dialogueController.GetDialogueBlockInfoByKey("Bob_dialogueBlock_3_");
         Assert.Single(hub.DialogueBlockLines);
         Assert.Equal("Боб", hub.DialogueBlockLines[0].CharacterName);
-        Assert.Equal(new[] { 1, 2, 4 }, hub.Answers.ConvertAll(a => a.NextDialogueKey));
+        Assert.Equal(new[] { 1, 2, 4 }, hub.Answers.ConvertAll(a => a.NextDialogueBlockNumber));
         Assert.Equal("Пока всё.", hub.Answers[2].Text);
         Assert.False(hub.EndSpeech);
 
         var goodbye = dialogueController.GetDialogueBlockInfoByKey("Alice_dialogueBlock_4_");
         Assert.True(goodbye.EndSpeech);
         Assert.Equal("Receipt", goodbye.NewClueKey);
-        Assert.Equal(3, goodbye.NextDialogueKey);
+        Assert.Equal(3, goodbye.NextDialogueBlockNumber);
 
         Assert.Null(dialogueController.GetDialogueBlockInfoByKey("Bob_dialogueBlock_9_"));
     }

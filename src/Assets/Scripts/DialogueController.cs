@@ -146,7 +146,7 @@ public class DialogueController : MonoBehaviour
             cluesController.AddClue(currentDialogueBlock.NewClueKey, 1);
         }
         
-        characterDialogueBlockNumber[currentCharacter.Key] = currentDialogueBlock.NextDialogueKey;
+        characterDialogueBlockNumber[currentCharacter.Key] = currentDialogueBlock.NextDialogueBlockNumber;
         if (currentDialogueBlock.EndSpeech)
         {
             EndSpeech();
@@ -180,7 +180,7 @@ public class DialogueController : MonoBehaviour
             return;
         }
         var answer = currentDialogueBlock.Answers[selectedButtonIndex];
-        characterDialogueBlockNumber[currentCharacter.Key] = answer.NextDialogueKey;
+        characterDialogueBlockNumber[currentCharacter.Key] = answer.NextDialogueBlockNumber;
         if (!ShowNextDialogue(currentCharacter))
             EndSpeech();
     }
@@ -195,21 +195,21 @@ public class DialogueController : MonoBehaviour
         dialogueBlock.EndSpeech = false;
 
 
-       foreach (var data in Game.Instance.DialoguesDataFile)
+       foreach (var line in Game.Instance.DialoguesDataFile)
         {
-            var text = data.Split(';');
-            var keyLine = text[0];
+            var columns = line.Split(';');
+            var keyLine = columns[0];
             
             var condition = keyLine.Contains(dialogueKey);
             
             if (condition)
             {
-                 var newKey = keyLine.Split("_");
+                 var keyParts = keyLine.Split("_");
                 // Answers
                 
                 if (keyLine.Contains("answer"))
                 {
-                    var answerKey = newKey[4];
+                    var answerKey = keyParts[4];
                     var answer = FindAnswerByKey(answerKey, dialogueBlock);
                     if (answer == null)
                     {
@@ -217,32 +217,32 @@ public class DialogueController : MonoBehaviour
                         dialogueBlock.Answers.Add(answer);
                     }          
                     if (keyLine.Contains("nextDialogueBlock"))
-                        answer.NextDialogueKey = int.Parse(text[1]);
+                        answer.NextDialogueBlockNumber = int.Parse(columns[1]);
                     else if (keyLine.Contains("text"))
-                        answer.Text = text[1];
+                        answer.Text = columns[1];
                 }
-                else if (newKey.Length == 5 && newKey[4].Trim() == "Player")
+                else if (keyParts.Length == 5 && keyParts[4].Trim() == "Player")
                 {
-                    dialogueBlock.DialogueBlockLines.Add(new DialogueBlockLine(newKey[4].Trim(), "Дэн", text[1].Trim()));
+                    dialogueBlock.DialogueBlockLines.Add(new DialogueBlockLine(keyParts[4].Trim(), "Дэн", columns[1].Trim()));
                 }
-                else if (newKey.Length == 5 && newKey[4].Trim() == dialogueBlock.CharacterKey)
+                else if (keyParts.Length == 5 && keyParts[4].Trim() == dialogueBlock.CharacterKey)
                 {
                     var suspectName = GameScene.Instance.DossierController.GetSuspectName(dialogueBlock.CharacterKey);
-                    dialogueBlock.DialogueBlockLines.Add(new DialogueBlockLine(newKey[4].Trim(), suspectName, text[1].Trim()));
+                    dialogueBlock.DialogueBlockLines.Add(new DialogueBlockLine(keyParts[4].Trim(), suspectName, columns[1].Trim()));
                 }
                 
                 else if (keyLine.Contains("dossierField"))
                 {
                     SuspectEntry dossierSuspect = GameScene.Instance.DossierController.GetEntryByKey(dialogueBlock.CharacterKey);
-                    UpdateSuspectEntryField(text[1].Trim(), dossierSuspect);
+                    UpdateSuspectEntryField(columns[1].Trim(), dossierSuspect);
                 }
                 else if (keyLine.Contains("nextDialogueBlock"))
                 {
-                    dialogueBlock.NextDialogueKey = int.Parse(text[1]);
+                    dialogueBlock.NextDialogueBlockNumber = int.Parse(columns[1]);
                 }
                 else if (keyLine.Contains("newClue"))
                 {
-                    dialogueBlock.NewClueKey = text[1].Trim();
+                    dialogueBlock.NewClueKey = columns[1].Trim();
                 }
                 else if (keyLine.Contains("endOfSpeech"))
                 {
@@ -278,9 +278,9 @@ public class DialogueController : MonoBehaviour
 
     private DossierFieldType GetDossierFieldType(string field)
     {
-        if (Enum.TryParse(field, true, out DossierFieldType x))
+        if (Enum.TryParse(field, true, out DossierFieldType result))
         {
-            return x;
+            return result;
         }
         else
         {
@@ -352,7 +352,7 @@ public class DialogueBlock
     public List<DialogueBlockLine> DialogueBlockLines = new List<DialogueBlockLine>();
     public string AnswersKey;
     public List<Answer> Answers = new List<Answer>();
-    public int NextDialogueKey;
+    public int NextDialogueBlockNumber;
     public string NewClueKey;
     public bool HasAnswers;
     public bool EndSpeech;
@@ -376,7 +376,7 @@ public class Answer
 {
     public string AnswerKey;
     public string Text;
-    public int NextDialogueKey;
+    public int NextDialogueBlockNumber;
 
     public Answer(string answerKey)
     {

@@ -216,67 +216,67 @@ public class DossierController : MonoBehaviour, IPageController
         if (SelectedEntry == null) { return; }
         if (SelectedFieldType == textButton.FieldType) { return; }
 
-        bool enoughVariances = false;
+        bool isFieldKnown = false;
         switch (textButton.FieldType)
         {
             case DossierFieldType.LikePizza:
-                enoughVariances = SelectedEntry.LikePizza.Status != FieldStatus.Empty;
+                isFieldKnown = SelectedEntry.LikePizza.Status != FieldStatus.Empty;
                 break;
 
             case DossierFieldType.DislikePizza:
-                enoughVariances = SelectedEntry.DislikePizza.Status != FieldStatus.Empty;
+                isFieldKnown = SelectedEntry.DislikePizza.Status != FieldStatus.Empty;
                 break;
 
             case DossierFieldType.Allergy:
-                enoughVariances = SelectedEntry.Allergy.Status != FieldStatus.Empty;
+                isFieldKnown = SelectedEntry.Allergy.Status != FieldStatus.Empty;
                 break;
 
             case DossierFieldType.Occupation:
-                enoughVariances = SelectedEntry.Occupation.Status != FieldStatus.Empty;
+                isFieldKnown = SelectedEntry.Occupation.Status != FieldStatus.Empty;
                 break;
 
             case DossierFieldType.Hobbies_0:
-                enoughVariances = SelectedEntry.Hobbies[0].Status != FieldStatus.Empty;
+                isFieldKnown = SelectedEntry.Hobbies[0].Status != FieldStatus.Empty;
                 break;
 
             case DossierFieldType.Hobbies_1:
-                enoughVariances = SelectedEntry.Hobbies[1].Status != FieldStatus.Empty;
+                isFieldKnown = SelectedEntry.Hobbies[1].Status != FieldStatus.Empty;
                 break;
 
             case DossierFieldType.Hobbies_2:
-                enoughVariances = SelectedEntry.Hobbies[2].Status != FieldStatus.Empty;
+                isFieldKnown = SelectedEntry.Hobbies[2].Status != FieldStatus.Empty;
                 break;
 
             case DossierFieldType.Characteristic_0:
-                enoughVariances = SelectedEntry.Characteristic[0].Status != FieldStatus.Empty;
+                isFieldKnown = SelectedEntry.Characteristic[0].Status != FieldStatus.Empty;
                 break;
 
             case DossierFieldType.Characteristic_1:
-                enoughVariances = SelectedEntry.Characteristic[1].Status != FieldStatus.Empty;
+                isFieldKnown = SelectedEntry.Characteristic[1].Status != FieldStatus.Empty;
                 break;
 
             case DossierFieldType.Characteristic_2:
-                enoughVariances = SelectedEntry.Characteristic[2].Status != FieldStatus.Empty;
+                isFieldKnown = SelectedEntry.Characteristic[2].Status != FieldStatus.Empty;
                 break;
 
             case DossierFieldType.Testimony_0:
-                enoughVariances = SelectedEntry.Testimonies[0].Status != FieldStatus.Empty;
+                isFieldKnown = SelectedEntry.Testimonies[0].Status != FieldStatus.Empty;
                 break;
 
             case DossierFieldType.Testimony_1:
-                enoughVariances = SelectedEntry.Testimonies[1].Status != FieldStatus.Empty;
+                isFieldKnown = SelectedEntry.Testimonies[1].Status != FieldStatus.Empty;
                 break;
 
             case DossierFieldType.Testimony_2:
-                enoughVariances = SelectedEntry.Testimonies[2].Status != FieldStatus.Empty;
+                isFieldKnown = SelectedEntry.Testimonies[2].Status != FieldStatus.Empty;
                 break;
 
             default:
-                enoughVariances = false;
+                isFieldKnown = false;
                 break;
         }
 
-        if (enoughVariances)
+        if (isFieldKnown)
         {
             SelectedFieldType = textButton.FieldType;
 

@@ -52,12 +52,12 @@ public class CluesUI : MonoBehaviour, IPageUI
         
         mouseFollower.Toggle(false);
 
-        foreach (ClueCellUI p in uiCells)
+        foreach (ClueCellUI cell in uiCells)
         {
-            p.OnCellSelected += HandleCellSelection;
-            p.OnClueBeginDrag += HandleBeginDrag;
-            p.OnCellDroppedOn += HandleSwap;
-            p.OnClueEndDrag += HandleEndDrag;
+            cell.OnCellSelected += HandleCellSelection;
+            cell.OnClueBeginDrag += HandleBeginDrag;
+            cell.OnCellDroppedOn += HandleSwap;
+            cell.OnClueEndDrag += HandleEndDrag;
         }
     }
     private void OnDisable()
@@ -69,12 +69,12 @@ public class CluesUI : MonoBehaviour, IPageUI
         ResetDraggedClue();
         ResetSelection();
 
-        foreach (ClueCellUI p in uiCells)
+        foreach (ClueCellUI cell in uiCells)
         {
-            p.OnCellSelected -= HandleCellSelection;
-            p.OnClueBeginDrag -= HandleBeginDrag;
-            p.OnCellDroppedOn -= HandleSwap;
-            p.OnClueEndDrag -= HandleEndDrag;
+            cell.OnCellSelected -= HandleCellSelection;
+            cell.OnClueBeginDrag -= HandleBeginDrag;
+            cell.OnCellDroppedOn -= HandleSwap;
+            cell.OnClueEndDrag -= HandleEndDrag;
         }
     }
     
