@@ -200,9 +200,7 @@ public class DialogueController : MonoBehaviour
             var columns = line.Split(';');
             var keyLine = columns[0];
             
-            var condition = keyLine.Contains(dialogueKey);
-            
-            if (condition)
+            if (keyLine.Contains(dialogueKey))
             {
                  var keyParts = keyLine.Split("_");
                 // Answers
@@ -334,8 +332,7 @@ public class DialogueController : MonoBehaviour
 
     private void StartInterrogation()
     {
-        bool interrogationStatus = dossierController.GetEntryByKey(currentCharacter.Key).IsInterrogationAvailable;
-        if (interrogationStatus == false)
+        if (!dossierController.GetEntryByKey(currentCharacter.Key).IsInterrogationAvailable)
             return;
         currentDialogueBlock = null;
         currentDialogueLineNumber = 0;

@@ -115,8 +115,6 @@ public class Game : MonoBehaviour
 
         if (dataFile == null)
             Debug.LogError("CSV файл " + fileName + ".csv not found in folder Resources.");
-        string[] dataFileStrings = dataFile.text.Split('\n');
-
-        return dataFileStrings;
+        return dataFile.text.Split('\n');
     }
 }

@@ -165,13 +165,7 @@ public class CluesController : MonoBehaviour, IPageController
 
     public ClueEntry GetEntryAtPos(int pos)
     {
-        var rs = data.Find(v => v.Position == pos);
-        if (rs != null)
-        {
-            return rs;
-        }
-
-        return null;
+        return data.Find(entry => entry.Position == pos);
     }
 
     public int AddClue(string key, int quantity)
@@ -187,8 +181,7 @@ public class CluesController : MonoBehaviour, IPageController
 
         GameScene.Instance.InventoryController.ShowInventoryUI(PageName.Clues);        
 
-        quantity = 0;
-        return quantity;
+        return 0;
     }
 
     private ClueEntry AddClueInFreeCell(int freePos, string key)
@@ -231,7 +224,7 @@ public class CluesController : MonoBehaviour, IPageController
         if (clue == null) { return; }
 
         ClueInfo clueInfo = GetClueInfo(clue.Key);
-        if (clue == null) { return; }
+        if (clueInfo == null) { return; }
 
         ui.CreateDraggedEvidence(clueInfo.SmallSprite);
     }
@@ -287,11 +280,8 @@ public class CluesController : MonoBehaviour, IPageController
 
         clueInfo.Key = key;
 
-        Sprite smallSprite = Resources.Load<Sprite>("CluesIcons/" + key);
-        clueInfo.SmallSprite = smallSprite;
-
-        Sprite fullSprite = Resources.Load<Sprite>("CluesDecriptionIcons/" + key);
-        clueInfo.FullSprite = fullSprite;
+        clueInfo.SmallSprite = Resources.Load<Sprite>("CluesIcons/" + key);
+        clueInfo.FullSprite = Resources.Load<Sprite>("CluesDecriptionIcons/" + key);
 
         // Find title and description data
         foreach (var line in Game.Instance.CluesDataFile)

@@ -405,18 +405,15 @@ public class DossierController : MonoBehaviour, IPageController
                     break;
 
                 case FieldStatus.FromDialogue:
-                    string iconName = GetTestimonyIconName(suspectEntry.Key, i);
-                    testimonyInfo.testimonyIcon = Resources.Load<Sprite>("TestimonyIcons/" + iconName);
+                    testimonyInfo.testimonyIcon = Resources.Load<Sprite>("TestimonyIcons/" + GetTestimonyIconName(suspectEntry.Key, i));
                     break;
 
                 case FieldStatus.FromVariance:
-                    string evidenceIconName = GetTestimonyIconName(suspectEntry.Key, i);
-                    testimonyInfo.testimonyIcon = Resources.Load<Sprite>("TestimonyIcons/" + evidenceIconName);
+                    testimonyInfo.testimonyIcon = Resources.Load<Sprite>("TestimonyIcons/" + GetTestimonyIconName(suspectEntry.Key, i));
                     break;
 
                 case FieldStatus.FromInterrogation:
-                    string phraseIconName = GetTestimonyIconName(suspectEntry.Key, i);
-                    testimonyInfo.testimonyIcon = Resources.Load<Sprite>("TestimonyIcons/" + phraseIconName);
+                    testimonyInfo.testimonyIcon = Resources.Load<Sprite>("TestimonyIcons/" + GetTestimonyIconName(suspectEntry.Key, i));
                     break;
             }
 
@@ -424,16 +421,14 @@ public class DossierController : MonoBehaviour, IPageController
         }
 
         suspectInfo.IsInterrogationAvailable = suspectEntry.IsInterrogationAvailable;
-        Sprite sprite;
         if (suspectEntry.IsInterrogationAvailable)
         {
-            sprite = Resources.Load<Sprite>("SuspectIcons/" + suspectEntry.Key + "_interrogation");
+            suspectInfo.Sprite = Resources.Load<Sprite>("SuspectIcons/" + suspectEntry.Key + "_interrogation");
         }
         else
         {
-            sprite = Resources.Load<Sprite>("SuspectIcons/" + suspectEntry.Key);
+            suspectInfo.Sprite = Resources.Load<Sprite>("SuspectIcons/" + suspectEntry.Key);
         }
-        suspectInfo.Sprite = sprite;
 
         return suspectInfo;
     }

@@ -121,7 +121,6 @@ public abstract class PageUI<TEntry, TCellUI> : MonoBehaviour where TEntry : Ent
     public void ShowSelectButtonPopup(TCellUI selectedCell)
     {
         var entryRect = selectedCell.GetComponent<RectTransform>();
-        var parentRect = gameObject.GetComponent<RectTransform>();
         
         popupSelectButtonUI.Show(entryRect);
     }

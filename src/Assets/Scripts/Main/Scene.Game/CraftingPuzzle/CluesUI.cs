@@ -280,7 +280,6 @@ public class CluesUI : MonoBehaviour, IPageUI
     public void ShowSelectButtonPopup(ClueCellUI selectedCell)
     {
         RectTransform cellTransform = selectedCell.GetComponent<RectTransform>();
-        RectTransform parentTransform = gameObject.GetComponent<RectTransform>();
         
         popupSelectButtonUI.Show(cellTransform);
     }
